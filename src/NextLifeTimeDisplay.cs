@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class NextLifeTimeDisplay : MonoBehaviour {
+
+	private string nextLifeTimeDisplay;
+	public static System.DateTime dateNextLife;
+	private System.TimeSpan remainingTime;
+
+	public TextMesh textMesh;
+
+	protected virtual void Start () {
+		dateNextLife = SavedProperties.GetDateNextLife();
+	}
+
+	protected virtual void Update () {
+		remainingTime = dateNextLife - System.DateTime.Now;
+
+		string secondeTmp;
+
+		if (remainingTime.Minutes < 10)
+			secondeTmp = "0" + remainingTime.Minutes.ToString();
+		else
+			secondeTmp = remainingTime.Minutes.ToString();
+
+		string seconde;
+		
+		if (remainingTime.Seconds < 10)
+			seconde = "0" + remainingTime.Seconds.ToString();
+		else
+			seconde = remainingTime.Seconds.ToString();
+
+		nextLifeTimeDisplay = secondeTmp + ":" + seconde;
+
+		if(textMesh)
+			textMesh.text = nextLifeTimeDisplay;
+	}
+
+	public string GetStringNextLifeTimeDisplay()
+	{
+		return nextLifeTimeDisplay;
+	}
+
+	public System.TimeSpan GetNextLifeRemainingTimeSpan()
+	{
+		return remainingTime;
+	}
+}
