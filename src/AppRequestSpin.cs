@@ -99,7 +99,7 @@ public class AppRequestSpin : HorizSpin {
 			return;	
 		}
 		
-		if (SavedProperties.GetUnlockWorld(numWorld) == SavedProperties.WorldState.LOCKED) {
+		if (SavedProperties.GetUnlockWorld(numWorld) == SavedProperties.WorldState.LOCK) {
 			SavedProperties.SetIdWorldUnlock(numWorld, 0, data.GetIdFrom());
 		}
 		else if (SavedProperties.GetUnlockWorld(numWorld) == SavedProperties.WorldState.VOTE_1) {

@@ -5,7 +5,7 @@ using UnityEngine;
 /// script or asset path to one shared prefix.
 /// </summary>
 public class FBEltanixMgrConfigCustom : FBEltanixMgrConfig {
-    private const string URLPrefix="https://www.game-server.example/games/bombzombies/";
+    private static readonly string URLPrefix = System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "https://www.game-server.example/games/bombzombies/";
     
     public FBEltanixMgrConfigCustom(){
     }

@@ -79,7 +79,7 @@ public class FBFriendAccount
 
         if (raiseTextureUpdate != null)
         {
-            raiseTextureUpdate(_texture,null);
+            raiseTextureUpdate(_texture,0);
         }
         Debug.Log("Raise tex");
     }

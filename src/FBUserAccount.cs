@@ -193,7 +193,7 @@ public class FBUserAccount : FBFriendAccount
         raiseTextureUpdate = null;
         raiseTextureUpdate += PortraitMgr.GetUserPortrait().OnPortraitTextureUpdate;
         if (texture != null)
-            raiseTextureUpdate(texture,null);
+            raiseTextureUpdate(texture,0);
     }
 
 

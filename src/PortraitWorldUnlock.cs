@@ -10,7 +10,7 @@ public class PortraitWorldUnlock : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        if (SavedProperties.GetUnlockWorld(PopUpUnlockWorld.numWorld) == SavedProperties.WorldState.UNLOCKED
+        if (SavedProperties.GetUnlockWorld(PopUpUnlockWorld.numWorld) == SavedProperties.WorldState.UNLOCK
             || FBEltanixMgr.isConnected() == false)
         {
             portrait1.SetActive(false);

@@ -1,4 +1,3 @@
-public delegate void InAppHandler(string productId);
 
 namespace NativeDialogModes
 {
