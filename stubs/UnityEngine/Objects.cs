@@ -57,7 +57,7 @@ namespace UnityEngine
 		public void SetActive(bool value) { active = value; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		internal Component AddComponent(Type type)
+		public Component AddComponent(Type type)
 		{
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
