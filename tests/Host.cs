@@ -8,7 +8,10 @@ using Xunit;
 
 public abstract class Host
 {
-	protected Host()
+	protected Host() { Fresh(); }
+
+	/// <summary>A new start of the program: fresh engine and game state.</summary>
+	protected static void Fresh()
 	{
 		Player.Reset();
 		Scenes.Register();

@@ -5,6 +5,7 @@ public class PlayTests : Host
 {
 	static void Play(int level, int progression, int lives)
 	{
+		Fresh();
 		Saved(progression, lives);
 		Load(LevelSelectManager.GetStringLevel(level));
 	}

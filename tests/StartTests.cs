@@ -40,8 +40,7 @@ public class StartTests : Host
 		Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
 		try
 		{
-			Player.Reset();
-			Scenes.Register();
+			Fresh();
 			Load("TitleScreen");
 			Assert.Equal("JOUER", Text("Start"));
 			Assert.Equal("Connexion", Text("Facebook"));
@@ -97,8 +96,7 @@ public class StartTests : Host
 		Assert.Equal("5", Text("Count"));
 		Assert.Equal("FULL", Text("Time"));
 
-		Player.Reset();
-		Scenes.Register();
+		Fresh();
 		PlayerPrefs.SetInt("CurrentLevel", 1);
 		SavedProperties.SetRemainingLife(2);
 		SavedProperties.SetDateNextLife(DateTime.Now.AddSeconds(90));
