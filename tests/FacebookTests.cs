@@ -83,4 +83,59 @@ public class FacebookTests : SocialHost
 		Assert.True(FBEltanixMgr.GetSpinRequest() == null);
 		Assert.Null(Find("MessIcon(Clone)"));
 	}
+
+	[Fact]
+	public void WorldGiftsCountEachSenderOnceAndThreeSendersUnlockTheWorld()
+	{
+		Accounts(Request("g1", ben, "send_world_2"), Request("g2", ben, "send_world_2"), Request("g3", cleo, "send_world_2"));
+		Saved(3, 5);
+		SavedProperties.SetIdWorldUnlock(2, 0, "someone");
+		Progress(ben, 2, DateTime.Now);
+		Progress(cleo, 2, DateTime.Now);
+		SignInAndOpenTheMap();
+		Click("MessIcon(Clone)");
+		Player.Run(2.5f);
+		Click("SelectAll");
+		Click("Confirm");
+		Player.Run(3f);
+		Assert.Equal(new[] { "someone", ben, cleo }, new[] { 0, 1, 2 }.Select(i => SavedProperties.GetIdWorldUnlock(2, i)));
+		Assert.Equal(SavedProperties.WorldState.UNLOCK, SavedProperties.GetUnlockWorld(2));
+		Assert.DoesNotContain("\"id\": \"g2\"", File.ReadAllText(file));
+	}
+
+	[Fact]
+	public void AskingForALifeOrAWorldSendsTheRequestAfterLoggingInFirst()
+	{
+		Saved(26, 0);
+		Progress(ben, 2, DateTime.Now);
+		Load("LevelSelect");
+		FB.Init(FBEltanixMgr.OnFBInitOnly);
+		Player.Run(0.2f);
+		Click("Button_Level_001");
+		Player.Run(2.5f);
+		Click("Play");
+		Player.Run(1f);
+		Click("AskFriend");
+		Player.Run(0.2f);
+		Assert.True(FB.IsLoggedIn);
+		Assert.DoesNotContain("request_life", File.ReadAllText(file));
+		Click("AskFriend");
+		Player.Run(0.2f);
+		Click("Close");
+		Player.Run(1f);
+		SavedProperties.SetIdWorldUnlock(2, 0, ben);
+		Click("Button_Level_026");
+		Player.Run(1f);
+		Assert.Same(AccountMgr.GetFriendAccount(ben).GetPortrait().GetVisual().renderer.material, Find("Vote1").renderer.material);
+		Assert.NotSame(Find("Vote1").renderer.material, Find("Vote2").renderer.material);
+		Click("AskFriends");
+		Player.Run(0.2f);
+		string written = File.ReadAllText(file);
+		foreach (string friend in new[] { ben, cleo })
+		{
+			Assert.Contains("\"to\": \"" + friend + "\",\n      \"data\": \"request_life\"", written);
+			Assert.Contains("\"to\": \"" + friend + "\",\n      \"data\": \"request_world_2\"", written);
+		}
+		Assert.DoesNotContain("\"to\": \"" + dan + "\"", written);
+	}
 }
