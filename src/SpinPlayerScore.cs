@@ -184,11 +184,11 @@ public class SpinPlayerScore : HorizSpin {
 						
 						int savedScore = SavedProperties.GetScore(startLevel.numLevel);
 						
-						if(savedScore < entry.GetScore())
+						if(greaterFirst ? savedScore < entry.GetScore() : savedScore == 0 || savedScore > entry.GetScore())
 						{
 							SavedProperties.SaveScore(startLevel.numLevel, entry.GetScore());
 						}
-						else if(savedScore > entry.GetScore())
+						else if(savedScore != entry.GetScore())
 						{
 							entry.SetScore(entry.GetId() ,savedScore);
 							StartCoroutine(AccountMgr.GetUserAccount().SaveScore(startLevel.numLevel, entry.GetScore()));
