@@ -40,13 +40,14 @@ public class ServerTests : SocialHost
 	public void ANewerOrFurtherServerSaveComesDownAndTheMapReloads()
 	{
 		Saved(3, 5);
-		DateTime saved = DateTime.Now.AddHours(1);
+		PlayerPrefs.SetString("SaveDate", DateTime.Now.AddHours(-1).ToBinary().ToString());
+		DateTime saved = DateTime.Now.AddMinutes(-1);
 		Progress(me, 9, saved, 777, ben);
 		SignInAndOpenTheMap();
 		Assert.Equal(9, SavedProperties.GetProgression());
 		Assert.Equal(777, SavedProperties.GetCredits());
 		Assert.Equal(2, SavedProperties.GetRemainingLife());
-		Assert.Equal(saved.AddSeconds(60), SavedProperties.GetDateNextLife());
+		Assert.Equal(saved.AddSeconds(150), SavedProperties.GetDateNextLife());
 		Assert.Equal(ben, SavedProperties.GetIdWorldUnlock(2, 0));
 		Assert.Equal(9, PortraitMgr.GetUserPortrait().GetLevel());
 	}

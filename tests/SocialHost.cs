@@ -52,7 +52,7 @@ public abstract class SocialHost : Host
 		form.AddField("level", level);
 		form.AddField("coin", coins);
 		form.AddField("savedate", saved.ToBinary().ToString());
-		form.AddField("nextlifedate", saved.AddSeconds(60).ToBinary().ToString());
+		form.AddField("nextlifedate", saved.AddSeconds(150).ToBinary().ToString());
 		form.AddField("life", 2);
 		for (int i = 0; i < 12; i++) form.AddField("world[]", i == 0 ? world20 : "");
 		form.AddField("hash", FBEltanixMgr.Md5(id + FBEltanixMgr.GetConfig().GetSecretKey()));
