@@ -35,7 +35,6 @@ namespace UnityEngine
 			get { if (!own) { shared = shared.Copy(); own = true; } return shared; }
 			set { shared = value; own = true; }
 		}
-		internal Material sharedMaterial { set { shared = value; own = false; } }
 		internal override void AfterCopy() { own = false; }
 	}
 
