@@ -143,14 +143,14 @@ namespace UnityEngine
 		}
 		/// <summary>Half extents in x and y of the box, or the radius in x of the circle.</summary>
 		internal virtual Vector3 Extents() { return Vector3.zero; }
-		internal bool Contains(float x, float y) { return Overlaps(this, x, y, 0f, false); }
+		internal bool Contains(float x, float y) { return Overlaps(this, x, y, 0f); }
 
-		internal static bool Overlaps(Collider a, float x, float y, float radius, bool circle)
+		/// <summary>Whether the collider overlaps the circle of this radius around x, y (a point at radius 0).</summary>
+		internal static bool Overlaps(Collider a, float x, float y, float radius)
 		{
 			Vector3 p = a.transform.position, e = a.Extents();
 			if (a is SphereCollider)
 			{
-				if (!circle) return Overlaps(a, x, y, 0, true);
 				float dx = x - p.x, dy = y - p.y, r = e.x + radius;
 				return dx * dx + dy * dy <= r * r;
 			}
@@ -160,7 +160,7 @@ namespace UnityEngine
 		internal bool Overlaps(Collider other)
 		{
 			Vector3 p = other.transform.position, e = other.Extents();
-			if (other is SphereCollider) return Overlaps(this, p.x, p.y, e.x, true);
+			if (other is SphereCollider) return Overlaps(this, p.x, p.y, e.x);
 			if (this is SphereCollider) return other.Overlaps(this);
 			Vector3 q = transform.position, f = Extents();
 			return Math.Abs(p.x - q.x) <= e.x + f.x && Math.Abs(p.y - q.y) <= e.y + f.y;
