@@ -58,6 +58,8 @@ public class FBEltanixMgr : MonoBehaviour {
 	public static void DisconnectToFacebook() {
 		FB.Logout();
 		SavedProperties.SetPlayerUsingFacebook(false);
+		if (AccountMgr.isInitialized())
+			AccountMgr.GetFriendsAccount().Clear();
 	}
 
 	public static void SendRequest(string title, string message, string data, FacebookDelegate callback) {
@@ -211,6 +213,7 @@ public class FBEltanixMgr : MonoBehaviour {
 				entry.Value.CreatePortrait();
 			}
 		}
+		PortraitMgr.RecreateAllLevelPortraits();
 
 		if (data.ContainsKey(user.GetId()))
 			UndestroyableGameObject.GetUndestroyableGameObject().StartCoroutine(user.CloudUpdate((Dictionary<string, object>)data[user.GetId()]));

@@ -51,6 +51,21 @@ public class FacebookTests : SocialHost
 		Program.Press(friends[1].transform.position.x, friends[1].transform.position.y);
 		Player.Run(1.2f);
 		Assert.Equal(button.y + 0.65f, friends[1].transform.position.y, 3);
+
+		Application.LoadLevel("LevelSelect");
+		Player.Run(3f);
+		friends = Player.ActiveObjects().Select(g => g.GetComponent<Portrait>()).Where(p => p != null && p.name == "FriendPortrait(Clone)").ToArray();
+		Assert.Equal(new[] { 0.5, 0.65 }, friends.Select(p => Math.Round(p.transform.position.y - button.y, 3)));
+
+		Application.LoadLevel("TitleScreen");
+		Player.Run(1f);
+		Click("Facebook");
+		File.WriteAllText(file, File.ReadAllText(file).Replace("\"device\":\"" + me, "\"device\":\"" + ben));
+		Click("Facebook");
+		Player.Run(0.5f);
+		Click("Start");
+		Player.Run(3f);
+		Assert.Equal(new[] { me }, AccountMgr.GetFriendsAccount().Keys);
 	}
 
 	[Fact]
