@@ -30,6 +30,11 @@ public class FacebookTests : SocialHost
 		Assert.Equal("Connect", Text("Facebook"));
 	}
 
+	static Portrait[] FriendPortraits()
+	{
+		return Player.ActiveObjects().Select(g => g.GetComponent<Portrait>()).Where(p => p != null && p.name == "FriendPortrait(Clone)").ToArray();
+	}
+
 	[Fact]
 	public void FriendsWhoHaveTheGameShowAtTheirLevelAndFanOutWhenClicked()
 	{
@@ -37,7 +42,7 @@ public class FacebookTests : SocialHost
 		Progress(ben, 5, DateTime.Now);
 		Progress(cleo, 5, DateTime.Now);
 		SignInAndOpenTheMap();
-		Portrait[] friends = Player.ActiveObjects().Select(g => g.GetComponent<Portrait>()).Where(p => p != null && p.name == "FriendPortrait(Clone)").ToArray();
+		Portrait[] friends = FriendPortraits();
 		Assert.Equal(2, friends.Length);
 		Vector3 button = Find("Button_Level_005").transform.position;
 		Assert.All(friends, p => Assert.Equal(5, p.GetLevel()));
@@ -54,7 +59,7 @@ public class FacebookTests : SocialHost
 
 		Application.LoadLevel("LevelSelect");
 		Player.Run(3f);
-		friends = Player.ActiveObjects().Select(g => g.GetComponent<Portrait>()).Where(p => p != null && p.name == "FriendPortrait(Clone)").ToArray();
+		friends = FriendPortraits();
 		Assert.Equal(new[] { 0.5, 0.65 }, friends.Select(p => Math.Round(p.transform.position.y - button.y, 3)));
 
 		Application.LoadLevel("TitleScreen");
