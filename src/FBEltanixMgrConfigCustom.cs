@@ -11,12 +11,11 @@ public class FBEltanixMgrConfigCustom : FBEltanixMgrConfig {
     }
     
     /// <summary>
-    /// Returns a fixed literal; whatever the base class signs with it is only as distinct as this
-    /// string.
+    /// Reads the key from the GAME_SECRET_KEY setting; unset, the placeholder stays.
     /// </summary>
     public override string GetSecretKey()
     {
-        return "YOUR_SECRET_KEY";
+        return System.Environment.GetEnvironmentVariable("GAME_SECRET_KEY") ?? "YOUR_SECRET_KEY";
     }
     
     public override string GetDetailedDataRequestURL()

@@ -207,7 +207,7 @@ public class GameLogicMgr : MonoBehaviour {
 		// neutrals, have been still for more than 8 seconds.
 		if(GetBadList().Count > 0)
 		{
-			if(GetNbBombStock() == 0 && !badMoving)
+			if(GetNbBombStock() == 0 && m_CurrentBomb == null && !badMoving)
 			{
 				accumulatedLosingTime+=Time.deltaTime;
 				if(accumulatedLosingTime > TIME_TO_WAIT_BEFORE_LOSE && !neutralMoving)
@@ -218,7 +218,7 @@ public class GameLogicMgr : MonoBehaviour {
 			}
 			else
 			{
-				// Any enemy motion, or a bomb still in stock, restarts the losing countdown.
+				// Any enemy motion, or a bomb still in stock or in hand, restarts the losing countdown.
 				accumulatedLosingTime=0.0f;
 			}
 		}

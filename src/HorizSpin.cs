@@ -175,7 +175,7 @@ public abstract class HorizSpin : MonoBehaviour
         {
             InitItemWidth();
 
-            this.transform.localScale = new Vector3(nbTotalItem * itemWidth, itemWidth / 2, this.transform.localScale.z);
+            this.transform.localScale = new Vector3(nbTotalItem * itemWidth, itemWidth * itemHeightRatio, this.transform.localScale.z);
 
             Vector3 computedPos = GetComputePosition();
             this.transform.position = new Vector3(this.transform.position.x, computedPos.y, this.transform.position.z);

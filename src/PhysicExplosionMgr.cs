@@ -83,7 +83,7 @@ public class PhysicExplosionMgr : MonoBehaviour {
 			Vector3 pos =transform.position;
 			pos.z = 0;//ALWAYS ON THE SAME DIRECTION...2D HERE
 			// The blast radius is the sphere's radius scaled by the bomb's x scale.
-			other.attachedRigidbody.AddExplosionForce( 8000, transform.position, gameObject.transform.localScale.x*col.radius);
+			other.attachedRigidbody.AddExplosionForce( 8000, pos, gameObject.transform.localScale.x*col.radius);
 		}
 	}
 }

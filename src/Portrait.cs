@@ -83,7 +83,7 @@ public class Portrait : MonoBehaviour
         GameObject button = GameObject.Find(nameButton);
 
 
-        if (button == null)
+        if (button == null && GetLevel() > 1)
         {
             nameButton = "Button_" + LevelSelectManager.GetStringLevel(GetLevel() - 1);
             button = GameObject.Find(nameButton);

@@ -8,12 +8,14 @@ public class ScaleAppearAndDisappear : LinearScale {
     bool isDisappear;
 
     Vector3 vecInitial;
+    float waitInitial;
 
     public float WaitTimeBeforeDisappear = 0;
 
     protected override void Start()
     {
         vecInitial = transform.localScale;
+        waitInitial = WaitTimeBeforeDisappear;
         base.Start();
         SetEndSize(transform.localScale);
         transform.localScale = new Vector3(0, 0, 0);
@@ -51,6 +53,7 @@ public class ScaleAppearAndDisappear : LinearScale {
     protected override void ReInit()
     {
         SetEndSize(vecInitial);
+        WaitTimeBeforeDisappear = waitInitial;
         transform.localScale = new Vector3(0, 0, 0);
         base.ReInit();
         isAppear = true;

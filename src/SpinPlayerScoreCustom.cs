@@ -16,6 +16,6 @@ public class SpinPlayerScoreCustom : SpinPlayerScore {
 		// Scores are in hundredths of a second. For example, 1034 displays as "10.34 sec".
 		float time = _score;
 		time = time/100;
-		return time.ToString() + " sec";
+		return time.ToString("F2") + " sec";
 	}
 }

@@ -27,7 +27,7 @@ public class URLParser
                 {
                     key_mode = true;
                     Debug.Log("Add: " + key + " /" + val);
-                    mVal.Add(key, val);
+                    mVal[key] = val;
                     key = String.Empty;
                     val = String.Empty;
                 }

@@ -74,6 +74,8 @@ public class ComponentTests : Host
 		Assert.True(url.TryGetValue("ref", out value));
 		Assert.Equal("notif", value);
 		Assert.False(url.TryGetValue("page", out value));
+		Assert.True(new URLParser("https://host.example/page?ref=a&&ref=b&x=").TryGetValue("ref", out value));
+		Assert.Equal("b", value);
 	}
 
 	[Fact]

@@ -80,7 +80,7 @@ public class ServerTests : SocialHost
 		Click("Button_Level_001");
 		Player.Run(2.5f);
 		SpinItemPlayerScore[] items = Player.ActiveObjects().Select(g => g.GetComponent<SpinItemPlayerScore>()).Where(i => i != null).ToArray();
-		Assert.Equal(new[] { "1 Cleo 3 sec", "2 Ben 5 sec", "3 Ana 4 sec" }, items.Select(i => i.positionText.text + " " + i.nameText.text + " " + i.scoreText.text));
+		Assert.Equal(new[] { "1 Cleo 3.00 sec", "2 Ben 5.00 sec", "3 Ana 4.00 sec" }, items.Select(i => i.positionText.text + " " + i.nameText.text + " " + i.scoreText.text));
 		Assert.Same(AccountMgr.GetFriendAccount(cleo).GetPortrait().GetVisual().renderer.material, items[0].portrait.renderer.material);
 		Player.Run(0.5f);
 		Assert.Equal(400L, Ask(FBEltanixMgr.GetConfig().GetRecordRequestURL(), me, "level", "1", "id[]", me)[me]);
