@@ -322,9 +322,7 @@ public class GameLogicMgr : MonoBehaviour {
 		{
 			if(obj.rigidbody != null)
 			{
-				Vector3 velocity = obj.rigidbody.velocity;
-				float sqrMagnitude = velocity.magnitude;
-				if(sqrMagnitude > 0.1f)
+				if(obj.rigidbody.velocity.magnitude > 0.1f)
 				{
 					return true;
 				}

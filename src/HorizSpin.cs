@@ -88,7 +88,7 @@ public abstract class HorizSpin : MonoBehaviour
         this.transform.localScale = new Vector3(nbTotalItem * itemWidth, itemWidth * itemHeightRatio, this.transform.localScale.z);
 
         // Parametrer la joint
-        ConfigurableJoint joint = this.GetComponent<ConfigurableJoint>() as ConfigurableJoint;
+        ConfigurableJoint joint = this.GetComponent<ConfigurableJoint>();
         SoftJointLimit linearLimit;
 
         linearLimit = new SoftJointLimit();
@@ -142,7 +142,7 @@ public abstract class HorizSpin : MonoBehaviour
     public void SetPosition(Vector3 vec)
     {
         this.transform.position = vec;
-        ((ConfigurableJoint)this.GetComponent<ConfigurableJoint>()).connectedAnchor = vec;
+        this.GetComponent<ConfigurableJoint>().connectedAnchor = vec;
     }
 
 
@@ -179,8 +179,8 @@ public abstract class HorizSpin : MonoBehaviour
 
             Vector3 computedPos = GetComputePosition();
             this.transform.position = new Vector3(this.transform.position.x, computedPos.y, this.transform.position.z);
-            ((ConfigurableJoint)this.GetComponent<ConfigurableJoint>()).connectedAnchor = 
-                new Vector3(((ConfigurableJoint)this.GetComponent<ConfigurableJoint>()).connectedAnchor.x, computedPos.y, this.transform.position.z);
+            this.GetComponent<ConfigurableJoint>().connectedAnchor = 
+                new Vector3(this.GetComponent<ConfigurableJoint>().connectedAnchor.x, computedPos.y, this.transform.position.z);
         }
     }
 
@@ -283,12 +283,12 @@ public abstract class HorizSpin : MonoBehaviour
     // Renvoi null si unselect, sinon renvois l'objet selectionne
     public HorizSpinItem GetCurrentItemSelected()
     {
-        if (!IsSpellSelected())
+        if (!IsItemSelected())
             return null;
         return itemList[currentSelected];
     }
 
-    public bool IsSpellSelected()
+    public bool IsItemSelected()
     {
         if (!visualItemSelected)
             return false;

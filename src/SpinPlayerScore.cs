@@ -81,14 +81,14 @@ public class SpinPlayerScore : HorizSpin {
 			string hash = FBEltanixMgr.Md5(AccountMgr.GetUserAccount().GetId() + FBEltanixMgr.GetConfig().GetSecretKey());
 			form.AddField("hash", hash);
 
-			WWW _url = new WWW(FBEltanixMgr.GetConfig().GetRecordRequestURL(), form);
+			WWW www = new WWW(FBEltanixMgr.GetConfig().GetRecordRequestURL(), form);
 
-			while(!_url.isDone)
+			while(!www.isDone)
 				yield return new WaitForSeconds(0.25f);
 
-			Dictionary<string, object> data = _url.text.dictionaryFromJson();
+			Dictionary<string, object> data = www.text.dictionaryFromJson();
 
-			Debug.Log("Progress:" + _url.text);
+			Debug.Log("Progress:" + www.text);
 
 			if(data != null)
 			{
@@ -101,7 +101,7 @@ public class SpinPlayerScore : HorizSpin {
 					_list.Add(scoreData);
 				}
 
-				(_list).Sort(CompareByScore);
+				_list.Sort(CompareByScore);
 				dicScore.Add(startLevel.numLevel, _list);
 			}
 		}
