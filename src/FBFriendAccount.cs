@@ -56,16 +56,16 @@ public class FBFriendAccount
 
     public IEnumerator UpdateTexture()
     {
-        WWW _url = new WWW(textureLink);
+        WWW www = new WWW(textureLink);
 
-        while(!_url.isDone)
+        while(!www.isDone)
             yield return new WaitForSeconds(0.01f);
 
-        if (_url.error == null)
+        if (www.error == null)
         {
-            if (_url.texture != null)
+            if (www.texture != null)
             {
-                SetTexture(_url.texture);
+                SetTexture(www.texture);
             }
         }
     }

@@ -102,17 +102,17 @@ public class FBUserAccount : FBFriendAccount
                 string sign = FBEltanixMgr.Md5(GetId() + FBEltanixMgr.GetConfig().GetSecretKey());
                 form.AddField("hash", sign);
 
-                WWW _url = new WWW(FBEltanixMgr.GetConfig().GetDetailedDataRequestURL(), form);
-                while (!_url.isDone)
+                WWW www = new WWW(FBEltanixMgr.GetConfig().GetDetailedDataRequestURL(), form);
+                while (!www.isDone)
                 {
                     yield return new WaitForSeconds(0.25f);
                 }
 
-                if (_url.error == null)
+                if (www.error == null)
                 {
-                    data = Prime31.JsonExtensions.dictionaryFromJson(_url.text);
+                    data = Prime31.JsonExtensions.dictionaryFromJson(www.text);
 
-                    Debug.Log("Detail:" + _url.text);
+                    Debug.Log("Detail:" + www.text);
                     if (data != null)
                     {
                         foreach (KeyValuePair<string, object> entry in data)

@@ -15,12 +15,12 @@ public class NextLifeTimeDisplay : MonoBehaviour {
 	protected virtual void Update () {
 		remainingTime = dateNextLife - System.DateTime.Now;
 
-		string secondeTmp;
+		string minute;
 
 		if (remainingTime.Minutes < 10)
-			secondeTmp = "0" + remainingTime.Minutes.ToString();
+			minute = "0" + remainingTime.Minutes.ToString();
 		else
-			secondeTmp = remainingTime.Minutes.ToString();
+			minute = remainingTime.Minutes.ToString();
 
 		string seconde;
 		
@@ -29,7 +29,7 @@ public class NextLifeTimeDisplay : MonoBehaviour {
 		else
 			seconde = remainingTime.Seconds.ToString();
 
-		nextLifeTimeDisplay = secondeTmp + ":" + seconde;
+		nextLifeTimeDisplay = minute + ":" + seconde;
 
 		if(textMesh)
 			textMesh.text = nextLifeTimeDisplay;

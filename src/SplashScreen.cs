@@ -18,18 +18,18 @@ public class SplashScreen : MonoBehaviour {
         if (PlayerPrefs.GetInt("CurrentLevel") == 0)
         {
             PlayerPrefs.SetInt("CurrentLevel", 1);
-            SavedProperties.SetRemainingLife(5);
+            SavedProperties.SetRemainingLife(SavedProperties.MAX_NB_LIFE);
             SavedProperties.SetAutoDateNextLife();
         }
     }
 
     IEnumerator injectJava()
     {
-        WWW _url = new WWW("https://www.game-studio.example/games/zombiesfest/Facebook/iframe_inject.html");
+        WWW www = new WWW("https://www.game-studio.example/games/zombiesfest/Facebook/iframe_inject.html");
 
-        while (!_url.isDone)
+        while (!www.isDone)
             yield return new WaitForSeconds(0.25f);
-        Application.ExternalEval(_url.text);
+        Application.ExternalEval(www.text);
     }
 
     IEnumerator FadeMgr()
