@@ -39,7 +39,7 @@ public class Life : NextLifeTimeDisplay {
 		if (nbLifeTextMesh != null)
 			nbLifeTextMesh.text = "" + nbLife;
 
-		if (nbLife == 5) {
+		if (nbLife == SavedProperties.MAX_NB_LIFE) {
 						this.DisplayFull ();
 						return;
 				}
@@ -54,13 +54,13 @@ public class Life : NextLifeTimeDisplay {
 		// gives 3.
 		if(ts2 < ts1) {
 			double nbSecPass = (DateTime.Now - dateNextLife).TotalSeconds;
-			int nbTimeAdjust = (int)(nbSecPass / 180 + 1);
+			int nbTimeAdjust = (int)(nbSecPass / SavedProperties.SECONDS_BEFORE_EARNING_LIFE + 1);
 
 			SavedProperties.SetRemainingLife(SavedProperties.GetRemainingLife() + nbTimeAdjust);
 
 			// The next deadline keeps the partial period; 400 s late gives 180 - 40 = 140 s.
-			if (SavedProperties.GetRemainingLife() < 5)
-				SavedProperties.SetDateNextLife(DateTime.Now.AddSeconds(180 - (nbSecPass % 180)));
+			if (SavedProperties.GetRemainingLife() < SavedProperties.MAX_NB_LIFE)
+				SavedProperties.SetDateNextLife(DateTime.Now.AddSeconds(SavedProperties.SECONDS_BEFORE_EARNING_LIFE - (nbSecPass % SavedProperties.SECONDS_BEFORE_EARNING_LIFE)));
 			
 			if (guiNbLife != null)
 				guiNbLife.text = "" + SavedProperties.GetRemainingLife();

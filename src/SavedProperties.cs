@@ -62,7 +62,7 @@ public class SavedProperties {
 		
         PlayerPrefs.SetInt("CurrentLevel",1);
         // Starts with 5 lives and the next-life time 180 seconds from now.
-        PlayerPrefs.SetInt("RemainingLife",5);
+        PlayerPrefs.SetInt("RemainingLife",MAX_NB_LIFE);
 
         System.DateTime dateAdded = System.DateTime.Now.AddSeconds(SECONDS_BEFORE_EARNING_LIFE);
         // Dates are stored as ToBinary longs written as strings, and read back with FromBinary.
